@@ -153,7 +153,7 @@ public static class UnityEngineExtensions
 	/// <summary>
 	/// Result is in radians, in the range -pi to pi, measured from the +x axis.
 	/// </summary>
-	public static float AngleBetween(Vector2 origin, Vector2 target)
+	public static float AngleBetween(this Vector2 origin, Vector2 target)
 	{
 		return Mathf.Atan2(target.y - origin.y, target.x - origin.x);
 	}
@@ -246,10 +246,9 @@ public static class UnityEngineExtensions
 		// For the conversion I assume that the white point is D65
 		Vector3 referenceColor = new Vector3(95.047f, 100.000f, 108.883f);
 		
-		// Scales channels from 0 to 1 up to a 0 to 256 range before the pivots below.
-		float r = color.r * 256f;
-		float g = color.g * 256f;
-		float b = color.b * 256f;
+		float r = color.r;
+		float g = color.g;
+		float b = color.b;
 		
 		Vector3 temp = new Vector3(
 			PivotColorValueRGB(r),

@@ -126,10 +126,14 @@ namespace InputSystem {
         }
 
         /// <summary>
-        /// D-pad edges come from the state buffered in InputManager.Update; other buttons use
-        /// Unity's key edge for that pad's joystick key code.
+        /// D-pad and trigger edges come from the state buffered in InputManager.Update; other
+        /// buttons use Unity's key edge for that pad's joystick key code.
         /// </summary>
         public static bool IsButtonPressed(int player, ButtonCode button) {
+            if (button.IsTrigger()) {
+                int trigger = button == ButtonCode.TriggerLeft ? 0 : 1;
+                return InputManager.Instance.CurrentTriggerState[player][trigger] && !InputManager.Instance.PrevTriggerState[player][trigger];
+            }
             if (button.IsDPADButton()) {
                 InputManager input = InputManager.Instance;
                 switch (button) {
@@ -151,8 +155,7 @@ namespace InputSystem {
         }
 
         /// <summary>
-        /// Mirrors IsButtonPressed: any later pad that is neither up nor just released cancels the
-        /// release.
+        /// Mirrors IsButtonPressed: any later pad that still holds the button cancels the release.
         /// </summary>
         public static bool IsButtonReleased(ButtonCode button) {
             bool foundActiveController = false;
@@ -164,7 +167,7 @@ namespace InputSystem {
                     }
                 } else {
                     //we have found an active controller, make sure everyone else isnt messing with us!
-                    if (!IsButtonDown(x, button) && !IsButtonReleased(x, button)) {
+                    if (IsButtonDown(x, button)) {
                         return false;
                     }
                 }
@@ -172,10 +175,11 @@ namespace InputSystem {
             return foundActiveController;
         }
 
-        /// <summary>
-        /// Triggers fall into the key branch here; their ToKeyCode mapping is the default case.
-        /// </summary>
         public static bool IsButtonReleased(int player, ButtonCode button) {
+            if (button.IsTrigger()) {
+                int trigger = button == ButtonCode.TriggerLeft ? 0 : 1;
+                return !InputManager.Instance.CurrentTriggerState[player][trigger] && InputManager.Instance.PrevTriggerState[player][trigger];
+            }
             if (button.IsDPADButton()) {
                 InputManager input = InputManager.Instance;
                 switch (button) {

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Left where a bullet hits; SwapBloodyVersion props soak it up.
+/// </summary>
+public class Blood : MonoBehaviour {
+}
