@@ -20,15 +20,15 @@ namespace UnityEngine.Events {
 }
 
 namespace UnityEngine.UI {
-	public class Text : Component {
+	public class Text : MonoBehaviour {
 		public string text = "";
 	}
 
-	public class Image : Component {
+	public class Image : MonoBehaviour {
 		public Sprite sprite;
 	}
 
-	public class Slider : Component {
+	public class Slider : MonoBehaviour {
 		public float value;
 	}
 
@@ -42,7 +42,7 @@ namespace UnityEngine.UI {
 		public Selectable selectOnRight;
 	}
 
-	public class Selectable : Component {
+	public class Selectable : MonoBehaviour {
 		public Navigation navigation { get; set; }
 	}
 
