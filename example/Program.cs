@@ -99,17 +99,16 @@ public static class Program {
 			GameObject mask = GameObject.Find("FadeMask");
 			return mask == null ? status : string.Format(CultureInfo.InvariantCulture, "{0} fade={1:0.00}", status, mask.GetComponent<CanvasGroup>().alpha);
 		}
-		PlayerManager p = players;
-		int hats = new[] { p.Hat1, p.Hat2, p.Hat3, p.Hat4 }.Count(h => h.sprite == p.HatSprite);
-		var slots = new[] { p.Button1, p.Button2, p.Button3, p.Button4, p.Button5, p.Button6, p.Button7, p.Button8 };
+		int hats = new[] { players.Hat1, players.Hat2, players.Hat3, players.Hat4 }.Count(h => h.sprite == players.HatSprite);
+		var slots = new[] { players.Button1, players.Button2, players.Button3, players.Button4, players.Button5, players.Button6, players.Button7, players.Button8 };
 		var enemies = UnityEngine.Object.FindObjectsOfType(typeof(Enemy)).Cast<Enemy>();
 		AudioSource effects = AudioManager.Instance.Effects;
 		string sounds = string.Join(",", effects.played.Select(s => s.clip.name));
 		effects.played.Clear();
 		return string.Format(CultureInfo.InvariantCulture,
 			"{0} | x={1:0.00} \"{2}\" | health={3} hats={4} | duel={5} [{6}] timer={7:0.00} | timescale={8:0.00} | enemies={9} | sounds={10} | gameover={11}",
-			status, p.Player.transform.position.x, p.DistanceText.text, p.Player.CurrentHealth, hats,
-			p.HideQTE.alpha > 0 ? "on" : "off", string.Join(" ", slots.Select(s => s.sprite == null ? "-" : s.sprite.name)), p.TimerUI.value,
+			status, players.Player.transform.position.x, players.DistanceText.text, players.Player.CurrentHealth, hats,
+			players.HideQTE.alpha > 0 ? "on" : "off", string.Join(" ", slots.Select(s => s.sprite == null ? "-" : s.sprite.name)), players.TimerUI.value,
 			Time.timeScale, string.Join(",", enemies.Select(e => e.CurrentHealth)), sounds.Length > 0 ? sounds : "none",
 			HideUI.Instance.GameOver.alpha > 0 ? "shown" : "hidden");
 	}
