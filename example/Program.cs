@@ -100,7 +100,6 @@ public static class Program {
 			return mask == null ? status : string.Format(CultureInfo.InvariantCulture, "{0} fade={1:0.00}", status, mask.GetComponent<CanvasGroup>().alpha);
 		}
 		int hats = new[] { players.Hat1, players.Hat2, players.Hat3, players.Hat4 }.Count(h => h.sprite == players.HatSprite);
-		var slots = new[] { players.Button1, players.Button2, players.Button3, players.Button4, players.Button5, players.Button6, players.Button7, players.Button8 };
 		var enemies = UnityEngine.Object.FindObjectsOfType(typeof(Enemy)).Cast<Enemy>();
 		AudioSource effects = AudioManager.Instance.Effects;
 		string sounds = string.Join(",", effects.played.Select(s => s.clip.name));
@@ -108,8 +107,15 @@ public static class Program {
 		return string.Format(CultureInfo.InvariantCulture,
 			"{0} | x={1:0.00} \"{2}\" | health={3} hats={4} | duel={5} [{6}] timer={7:0.00} | timescale={8:0.00} | enemies={9} | sounds={10} | gameover={11}",
 			status, players.Player.transform.position.x, players.DistanceText.text, players.Player.CurrentHealth, hats,
-			players.HideQTE.alpha > 0 ? "on" : "off", string.Join(" ", slots.Select(s => s.sprite == null ? "-" : s.sprite.name)), players.TimerUI.value,
+			players.HideQTE.alpha > 0 ? "on" : "off", string.Join(" ", Slots(players).Select(s => s.sprite == null ? "-" : s.sprite.name)), players.TimerUI.value,
 			Time.timeScale, string.Join(",", enemies.Select(e => e.CurrentHealth)), sounds.Length > 0 ? sounds : "none",
 			HideUI.Instance.GameOver.alpha > 0 ? "shown" : "hidden");
+	}
+
+	/// <summary>
+	/// The eight glyph slots of the duel, in order.
+	/// </summary>
+	public static UnityEngine.UI.Image[] Slots(PlayerManager players) {
+		return new[] { players.Button1, players.Button2, players.Button3, players.Button4, players.Button5, players.Button6, players.Button7, players.Button8 };
 	}
 }

@@ -50,7 +50,6 @@ public abstract class World : IDisposable {
 	/// The keys the duel's slots show, in order: the button letter follows the glyph set's name.
 	/// </summary>
 	protected static string[] ShownKeys(PlayerManager players) {
-		var slots = new[] { players.Button1, players.Button2, players.Button3, players.Button4, players.Button5, players.Button6, players.Button7, players.Button8 };
-		return slots.Where(s => s.sprite != players.Blank).Select(s => s.sprite.name.Replace("Xbox", "").Replace("Cthulhu", "").Substring(0, 1)).ToArray();
+		return Program.Slots(players).Where(s => s.sprite != players.Blank).Select(s => s.sprite.name.Replace("Xbox", "").Replace("Cthulhu", "").Substring(0, 1)).ToArray();
 	}
 }
