@@ -256,6 +256,13 @@ public static class UnityEngineExtensions
 			PivotColorValueRGB(b)
 			);
 		
+		// Linear sRGB to XYZ
+		temp = new Vector3(
+			0.4124f * temp.x + 0.3576f * temp.y + 0.1805f * temp.z,
+			0.2126f * temp.x + 0.7152f * temp.y + 0.0722f * temp.z,
+			0.0193f * temp.x + 0.1192f * temp.y + 0.9505f * temp.z
+			);
+		
 		// Observer. = 2°, Illuminant = D65
 		float var_X = PivotColorValueXYZ(temp.x / referenceColor.x);
 		float var_Y = PivotColorValueXYZ(temp.y / referenceColor.y);

@@ -113,7 +113,13 @@ public class HelperTests : World {
 		var white = new Color(1, 1, 1, 1);
 		Assert.Equal(100, UnityEngineExtensions.RGBtoLAB(white).x, 1);
 		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(black).x, 3);
-		Assert.InRange(black.ColorDistance94(white), 99, 102);
+		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(white).y, 0.1);
+		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(white).z, 0.1);
+		var red = UnityEngineExtensions.RGBtoLAB(new Color(1, 0, 0, 1));
+		Assert.Equal(53.2, red.x, 0.2);
+		Assert.Equal(80.1, red.y, 0.2);
+		Assert.Equal(67.2, red.z, 0.2);
+		Assert.Equal(100, black.ColorDistance94(white), 0.1);
 		Assert.Equal(0.5f, new Color(1, 0.5f, 0, 1).ColorDistanceRGB(new Color(0.5f, 0, 0, 1)), 4);
 	}
 }
