@@ -111,10 +111,11 @@ public class HelperTests : World {
 	public void LabLightnessRunsFromBlackToWhite() {
 		var black = new Color(0, 0, 0, 1);
 		var white = new Color(1, 1, 1, 1);
-		Assert.Equal(100, UnityEngineExtensions.RGBtoLAB(white).x, 1);
+		Vector3 whiteLab = UnityEngineExtensions.RGBtoLAB(white);
+		Assert.Equal(100, whiteLab.x, 1);
+		Assert.Equal(0, whiteLab.y, 0.1);
+		Assert.Equal(0, whiteLab.z, 0.1);
 		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(black).x, 3);
-		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(white).y, 0.1);
-		Assert.Equal(0, UnityEngineExtensions.RGBtoLAB(white).z, 0.1);
 		var red = UnityEngineExtensions.RGBtoLAB(new Color(1, 0, 0, 1));
 		Assert.Equal(53.2, red.x, 0.2);
 		Assert.Equal(80.1, red.y, 0.2);
