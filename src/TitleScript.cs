@@ -12,7 +12,7 @@ public class TitleScript : MonoBehaviour
 
 	public void StartGame()
 	{
-		Application.LoadLevel("MainScene");
+		start = true;
 		_currentFadeTime = 0;
 	}
 

@@ -17,7 +17,7 @@ public class GameTests : World {
 	}
 
 	[Fact]
-	public void TitleStartsTheGameByPadStartAfterItsFadeOrByItsButton() {
+	public void TitleStartsTheGameAfterItsFadeByPadStartOrByItsButton() {
 		Engine.Load("TitleScene");
 		Program.Command("pad Start");
 		Program.Wait(0.5f);
@@ -27,6 +27,8 @@ public class GameTests : World {
 
 		Engine.Load("TitleScene");
 		Assert.True(Program.Command("click StartButton"));
+		Assert.Equal("TitleScene", Application.loadedLevelName);
+		Program.Wait(1.1f);
 		Assert.Equal("MainScene", Application.loadedLevelName);
 	}
 

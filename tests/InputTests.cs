@@ -20,6 +20,9 @@ public class InputTests : World {
 		Input.SetAxis("j1x", 0.6f);
 		Assert.Equal(0.6f, InputActions.ActionValue(InputAction.MoveRight, InputData.InputType.Gamepad));
 		Assert.Contains("MoveLeft: 0\n", InputActions.Instance.AllActionValues());
+		InputActions.Instance.ActionMap.GetInputData(InputAction.Jump).Axes = new[] { Axis.MouseUp };
+		Input.SetAxis("Mouse Y", 0.5f);
+		Assert.Equal(0.5f, InputActions.ActionValue(InputAction.Jump));
 	}
 
 	[Fact]
@@ -52,6 +55,15 @@ public class InputTests : World {
 		Input.SetAxis("j110", 0);
 		Engine.Step(Program.Frame);
 		Assert.True(InputActions.ActionButtonReleased(InputAction.Fire));
+
+		Assert.False(InputActions.ActionButtonReleased(InputAction.MoveRight));
+		Input.SetAxis("j1x", 1);
+		Engine.Step(Program.Frame);
+		Input.SetAxis("j1x", 0);
+		Engine.Step(Program.Frame);
+		Assert.True(InputActions.ActionButtonReleased(InputAction.MoveRight));
+		Engine.Step(Program.Frame);
+		Assert.False(InputActions.ActionButtonReleased(InputAction.MoveRight));
 	}
 
 	[Fact]

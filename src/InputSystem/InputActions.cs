@@ -38,7 +38,19 @@ namespace InputSystem {
             base.Initialize();
         }
 
-        protected void Update() {}
+        /// <summary>
+        /// Each axis value, indexed by Axis, as the last two Updates sampled it; an axis release
+        /// spans exactly one Update, as the D-pad's does in InputManager.
+        /// </summary>
+        private readonly float[] _prevAxisValues = new float[Enum.GetValues(typeof (Axis)).Length];
+        private readonly float[] _currentAxisValues = new float[Enum.GetValues(typeof (Axis)).Length];
+
+        protected void Update() {
+            foreach (Axis axis in Enum.GetValues(typeof (Axis))) {
+                _prevAxisValues[(int) axis] = _currentAxisValues[(int) axis];
+                _currentAxisValues[(int) axis] = GetAxis(axis);
+            }
+        }
 
         /// <summary>
         /// Get the value of the input, 0: not pressed, 1: max input (value > 0). Gets the highest value, useful for triggers
@@ -239,9 +251,10 @@ namespace InputSystem {
                 if (InputManager.ButtonReleased(button))
                     return true;
             //test current analog [outside of deadzone] [only test joystick axis]
-            //input was pressed and not now released
+            //input was pressed last Update and is not now
             foreach (Axis axis in inputData.Axes)
-                if (!IsAxisModified(axis, InputManager.Instance.Sqrt2Over2*inputData.Deadzone))
+                if (_prevAxisValues[(int) axis] > InputManager.Instance.Sqrt2Over2*inputData.Deadzone &&
+                    _currentAxisValues[(int) axis] <= InputManager.Instance.Sqrt2Over2*inputData.Deadzone)
                     return true;
 
             return false;
@@ -288,15 +301,15 @@ namespace InputSystem {
                     return InputManager.LeftTriggerValue();
                 case Axis.RightTrigger:
                     return InputManager.RightTriggerValue();
-                // Mouse axes use the same sign mapping as the sticks, negative Y counting as Up.
+                // Unlike the sticks, the engine reads upward mouse motion as a positive Mouse Y.
                 case Axis.MouseUp:
-                    return Input.GetAxis("Mouse Y") < 0 ? Mathf.Abs(Input.GetAxis("Mouse Y")) : 0;
+                    return Input.GetAxis("Mouse Y") > 0 ? Input.GetAxis("Mouse Y") : 0;
                 case Axis.MouseLeft:
                     return Input.GetAxis("Mouse X") < 0 ? Mathf.Abs(Input.GetAxis("Mouse X")) : 0;
                 case Axis.MouseRight:
                     return Input.GetAxis("Mouse X") > 0 ? Input.GetAxis("Mouse X") : 0;
                 case Axis.MouseDown:
-                    return Input.GetAxis("Mouse Y") > 0 ? Input.GetAxis("Mouse Y") : 0;
+                    return Input.GetAxis("Mouse Y") < 0 ? Mathf.Abs(Input.GetAxis("Mouse Y")) : 0;
                 // Unlisted axes read as 0, so they never pass a dead zone.
                 default:
                     return 0;
