@@ -142,6 +142,7 @@ public class InputTests : World {
 		Input.SetKey(KeyCode.X, true);
 		Assert.Equal(KeyCode.X, InputManager.GetKeyPressed());
 		Input.SetKey(Pad1A, true);
+		Input.SetKey(KeyCode.Joystick8Button0, true);
 		Input.SetAxis("j1x", 0.5f);
 		Assert.Equal("l[0.50, 0.00] r[0.00, 0.00] A ", InputManager.Instance.PlayerInputState(0));
 		Assert.Equal("l[0.50, 0.00] r[0.00, 0.00] A ", InputManager.Instance.PlayerInputState());

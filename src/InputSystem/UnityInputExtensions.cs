@@ -259,7 +259,7 @@ namespace InputSystem {
                 case ButtonCode.LeftBumper:
                     return KeyCode.JoystickButton4;
                 default:
-                    return KeyCode.Joystick8Button0;
+                    return KeyCode.None;
             }
         }
 
