@@ -252,9 +252,9 @@ namespace InputSystem {
                     return true;
             //test current analog [outside of deadzone] [only test joystick axis]
             //input was pressed last Update and is not now
+            float deadzone = InputManager.Instance.Sqrt2Over2*inputData.Deadzone;
             foreach (Axis axis in inputData.Axes)
-                if (_prevAxisValues[(int) axis] > InputManager.Instance.Sqrt2Over2*inputData.Deadzone &&
-                    _currentAxisValues[(int) axis] <= InputManager.Instance.Sqrt2Over2*inputData.Deadzone)
+                if (_prevAxisValues[(int) axis] > deadzone && _currentAxisValues[(int) axis] <= deadzone)
                     return true;
 
             return false;
