@@ -446,11 +446,11 @@ public class PlayerManager : Singleton<PlayerManager>
 		{
 			if(_currentConflict == null)
 			{
-				float moveZ = InputSystem.InputActions.ActionValue(InputSystem.InputAction.MoveRight);
+				float moveX = InputSystem.InputActions.ActionValue(InputSystem.InputAction.MoveRight);
 				// Movement only outside a duel; y and z are pinned so the player stays on one
 				// line.
-				_player.transform.position = new Vector3(_player.transform.position.x + moveZ * _player.MovementSpeed * Time.deltaTime, 0.16f, 0.00f);
-				_player.HandleAnimation(new Vector2(moveZ, 0.0f));
+				_player.transform.position = new Vector3(_player.transform.position.x + moveX * _player.MovementSpeed * Time.deltaTime, 0.16f, 0.00f);
+				_player.HandleAnimation(new Vector2(moveX, 0.0f));
 			}
 
 			//if in a conflict
