@@ -8,7 +8,7 @@ namespace InputSystem {
         /// Formats an input axis name from a 1-based joystick number and an axis id; for example
         /// player 0 with 'x' gives "j1x", and with 9 gives "j19".
         /// </summary>
-        private static string _buttonNameFormat = "j{0}{1}";
+        private static string _axisNameFormat = "j{0}{1}";
 
         #endregion
 
@@ -73,8 +73,8 @@ namespace InputSystem {
         }
 
         public static Vector2 GetLeftStick(int player) {
-            float x = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 'x'));
-            float y = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 'y'));
+            float x = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 'x'));
+            float y = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 'y'));
 
             // Radial dead zone: with Deadzone 0.15, (0.1, 0.1) has squared length 0.02, which is
             // under 0.0225, so it becomes zero.
@@ -272,38 +272,38 @@ namespace InputSystem {
                     switch (button) {
                         case ButtonCode.DpadLeft:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 7)) <
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 7)) <
                                 -InputManager.Instance.Deadzone;
                         case ButtonCode.DPadRight:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 7)) >
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 7)) >
                                 InputManager.Instance.Deadzone;
                         case ButtonCode.DPadDown:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 8)) <
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 8)) <
                                 -InputManager.Instance.Deadzone;
                         case ButtonCode.DPadUp:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 8)) >
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 8)) >
                                 InputManager.Instance.Deadzone;
                     }
                 } else {
                     switch (button) {
                         case ButtonCode.DpadLeft:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 6)) <
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 6)) <
                                 -InputManager.Instance.Deadzone;
                         case ButtonCode.DPadRight:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 6)) >
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 6)) >
                                 InputManager.Instance.Deadzone;
                         case ButtonCode.DPadDown:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 7)) <
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 7)) <
                                 -InputManager.Instance.Deadzone;
                         case ButtonCode.DPadUp:
                             return
-                                Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 7)) >
+                                Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 7)) >
                                 InputManager.Instance.Deadzone;
                     }
                 }
@@ -312,7 +312,7 @@ namespace InputSystem {
         }
 
         public static float GetLeftTriggerValue(int player) {
-            float value = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 9));
+            float value = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 9));
             // Values below the dead zone, including any negative raw values, clamp to 0.
             if (value < InputManager.Instance.Deadzone) {
                 value = 0f;
@@ -321,7 +321,7 @@ namespace InputSystem {
         }
 
         public static float GetRightTriggerValue(int player) {
-            float value = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 10));
+            float value = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 10));
             if (value < InputManager.Instance.Deadzone) {
                 value = 0f;
             }
@@ -329,8 +329,8 @@ namespace InputSystem {
         }
 
         public static Vector2 GetRightStick(int player) {
-            float x = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 4));
-            float y = Input.GetAxisRaw(string.Format(_buttonNameFormat, player + 1, 5));
+            float x = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 4));
+            float y = Input.GetAxisRaw(string.Format(_axisNameFormat, player + 1, 5));
 
             if (x*x + y*y < InputManager.Instance.Deadzone*InputManager.Instance.Deadzone)
                 return Vector2.zero;
