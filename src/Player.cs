@@ -47,7 +47,7 @@ public class Player : Entity {
             CurrentHealth -= enemy.ContactDamage;
             // AngleBetween is used with Cos/Sin, so it is taken to be in radians.
             float angle =
-                (enemy.transform.position.SwizzleXY().AngleBetween(transform.position.SwizzleXY()));
+                enemy.transform.position.SwizzleXY().AngleBetween(transform.position.SwizzleXY());
             SpeedForce = new Vector2(Mathf.Cos(angle) * enemy.KnockBackForce, Mathf.Sin(angle) * enemy.KnockBackForce);
         }
     }

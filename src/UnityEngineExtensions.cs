@@ -20,7 +20,7 @@ public static class UnityEngineExtensions
 	{
 		if (prefab == null)
 		{
-			Debug.LogError(string.Format("\"prefab\" is null"));
+			Debug.LogError("\"prefab\" is null");
 			newObject = null;
 			return null;
 		}

@@ -74,12 +74,11 @@ public class UserActionMap : Settings {
 	/// <para>by enum value.</para>
 	/// </summary>
 	public void GenerateMappedActions () {
-		int actionCount = Enum.GetValues(typeof(InputAction)).Length;
 		InputAction[] actions = (InputAction[])Enum.GetValues(typeof(InputAction));
 		// Indexing by position assumes the InputAction values run 0, 1, 2… with no gaps, as they
 		// do now.
 		MappedActions = new List<InputData>[actions.Length];
-		for(int i = 0; i < actionCount; i++) {
+		for(int i = 0; i < actions.Length; i++) {
 			MappedActions[i] = new List<InputData>();
 			foreach(InputData data in Actions)
 				if(data.Action == actions[i])

@@ -343,7 +343,7 @@ namespace InputSystem {
         public static KeyCode ToKeyCode(this ButtonCode button, int player) {
             var keyCode = ToKeyCode(button);
             // Only JoystickButton0..19 are shifted; the default code passes through unchanged.
-            if ((int) keyCode < (int) KeyCode.JoystickButton0 || (int) keyCode > (int) KeyCode.JoystickButton19) {
+            if (keyCode < KeyCode.JoystickButton0 || keyCode > KeyCode.JoystickButton19) {
                 return keyCode;
             }
             return keyCode.PlayerKeyCode(player);
