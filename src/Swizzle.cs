@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Names of component selections; the values are not referenced in the code shown.
+/// Names of component selections; nothing in the game reads the values.
 /// </summary>
 public enum Swizzle {
 	xz, xxyy, zzww, xy, zw

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game's jobs, played through the example host's scenes and commands.
+/// The game as played through the example host's scenes and commands.
 /// </summary>
 public class GameTests : World {
 	[Fact]
